@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
 
 using Rectangle = Microsoft.Xna.Framework.Rectangle;
@@ -75,7 +74,7 @@ namespace GramMetrics.States
             // Progress 0 to 1 over the period, e.g. half a second in gives alpha 127.
             float time = MathHelper.Clamp((float)(ElapsedTime / DissovePeriod), 0.0f, 1.0f);
             Byte alphaComponent = (Byte)(time * 255);
-            Color pictureAlpha = new Color(255, 255, 255, alphaComponent);
+            Color pictureAlpha = new Color(255, 255, 255, (int)alphaComponent);
 
 
             // NewState is drawn off-screen first; the previous state then draws to the back buffer
