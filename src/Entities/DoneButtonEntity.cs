@@ -84,10 +84,10 @@ namespace GramMetrics.Entities {
         }
 
         internal override void OnClick(int x, int y) {
-			// The answer is checked on every click, but the animation and sound start only when
-			// the button is idle at onpress.
-			_gameEntity.CheckAnswer();
+			// The answer is checked, and the animation and sound start, only when the button is
+			// idle at onpress.
 				if (IsUpdating == false && CurrentAnimation == "onpress") {
+					_gameEntity.CheckAnswer();
 					SoundManager.SoundManager.Instance.PlaySound("doneButton", false);
                 	StartAnimation();
 				}

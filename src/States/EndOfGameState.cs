@@ -50,6 +50,7 @@ namespace GramMetrics.States
 			message1.ForceHeightToAvatar(true);
 			message1.DrawOrder = int.MaxValue;
 			// A single message, so its last click leads straight to NextState.
+			message1.OnLastClick += OnLastClick;
 			AddEntity(message1);
 
 		}
