@@ -80,10 +80,7 @@ namespace GramMetrics.Tests
         [Fact]
         public void BinaryGamePlaysTwelveTargetsAndWritesItsStats()
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
-            string home = Directory.GetCurrentDirectory();
-            Directory.SetCurrentDirectory(dir);
-            try
+            InTempDirectory(dir =>
             {
                 Run(() =>
                 {
@@ -131,21 +128,13 @@ namespace GramMetrics.Tests
                 });
                 Assert.Contains("Number correct first try : 3", File.ReadAllText(Path.Combine(dir, "BinaryMiniGame.txt")));
                 Assert.Contains("Stage1,,,,4,3,1", File.ReadAllLines(Path.Combine(dir, "BinaryMiniGame.csv")));
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(home);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         [Fact]
         public void GraphColoringAnswersEachMistakeAndFinishesFivePlans()
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
-            string home = Directory.GetCurrentDirectory();
-            Directory.SetCurrentDirectory(dir);
-            try
+            InTempDirectory(dir =>
             {
                 Run(() =>
                 {
@@ -192,12 +181,7 @@ namespace GramMetrics.Tests
                 });
                 Assert.Contains("Number incorrect attempts : 3", File.ReadAllText(Path.Combine(dir, "GraphColoringMiniGame.txt")));
                 Assert.EndsWith(",5,4,3", File.ReadAllLines(Path.Combine(dir, "GraphColoringMiniGame.csv")).Single());
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(home);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         [Fact]

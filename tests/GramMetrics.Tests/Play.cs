@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -90,6 +91,25 @@ namespace GramMetrics.Tests
             Gram.PushState(state);
             Step(0.1);
             return state;
+        }
+
+        /// <summary>
+        /// Runs the test in a new temporary working directory, then removes it.
+        /// </summary>
+        internal static void InTempDirectory(Action<string> test)
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            string home = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try
+            {
+                test(dir);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(home);
+                Directory.Delete(dir, true);
+            }
         }
 
         /// <summary>
