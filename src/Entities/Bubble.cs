@@ -144,9 +144,10 @@ namespace GramMetrics.Entities
                     if (size.X >= lineWidth - 5)
                     {
                         // The line that overflowed gets only the words already committed, and the
-                        // current word moves with its new character to the next line. If
-                        // currentLine is empty this adds an empty line.
-                        lines.Add(currentLine);
+                        // current word moves with its new character to the next line. An empty
+                        // currentLine adds no line.
+                        if (currentLine.Length > 0)
+                            lines.Add(currentLine);
                         currentLine = "";
                         word += ch;
                     }
@@ -187,7 +188,7 @@ namespace GramMetrics.Entities
             // The fade progress is scaled by the fill alpha, so a half-transparent FillColor
             // reaches only half of full progress. For example, with A=255, dt=0.25 and
             // FadeDuration 0.5, scale is 0.5 and alpha becomes 127. The clamp keeps the value
-            // within 0..1 after the fade ends.
+            // within 0..1 after the fade ends. FadeOut runs back from the fill alpha to 0.
             double scale = MathHelper.Clamp((fillColor.A / 255f) * (float)(dt / FadeDuration), 0, 1);
 
             switch (Mode)
@@ -197,7 +198,7 @@ namespace GramMetrics.Entities
                     textColor.A = (byte) (scale * 255);
                     break;
                 case BubbleMode.FadeOut:
-                    scale = 1 - scale;
+                    scale = fillColor.A / 255f - scale;
 
                     fillColor.A = (byte)(scale * 255);
                     textColor.A = (byte) (scale * 255);
@@ -229,7 +230,7 @@ namespace GramMetrics.Entities
             spriteBatch.Draw(_topRight, new Vector2(Rectangle.Right - _topRight.Width, Rectangle.Top), fillColor);
             
             spriteBatch.Draw(_middleLeft, new Rectangle(Rectangle.Left, Rectangle.Top + _topLeft.Height, _middleLeft.Width, Rectangle.Height - _topLeft.Height - _bottomLeft.Height), fillColor);
-            spriteBatch.Draw(_middleRight, new Rectangle(Rectangle.Right - _middleRight.Width, Rectangle.Top + _topRight.Height, _middleRight.Width, Rectangle.Height - _topRight.Height - _bottomLeft.Height), fillColor);
+            spriteBatch.Draw(_middleRight, new Rectangle(Rectangle.Right - _middleRight.Width, Rectangle.Top + _topRight.Height, _middleRight.Width, Rectangle.Height - _topRight.Height - _bottomRight.Height), fillColor);
             spriteBatch.Draw(_topMiddle, new Rectangle(Rectangle.Left + _topLeft.Width, Rectangle.Top, Rectangle.Width - _topLeft.Width - _topRight.Width, _topMiddle.Height), fillColor);
             spriteBatch.Draw(_bottomMiddle, new Rectangle(Rectangle.Left + _bottomLeft.Width, Rectangle.Bottom - _bottomMiddle.Height, Rectangle.Width - _bottomLeft.Width - _bottomRight.Width, _bottomMiddle.Height), fillColor);
             

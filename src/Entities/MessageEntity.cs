@@ -194,16 +194,12 @@ namespace GramMetrics.Entities
             // repeated spaces collapse to one.
             String[] parts = _messageText.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
-            int width = _textBox.Width;
+            // The text starts Padding in from the box, or from the avatar on the left, so Padding
+            // is reserved along with the scaled avatar width.
+            int width = _textBox.Width - Padding;
             if (_characterAvatar != null)
             {
-                // The scaled avatar width is reserved; on the left an extra Padding separates it
-                // from the text.
                 width -= (int)(_characterAvatar.Width * _characterAvatar.Scale.X);
-                if (AvatarOnLeft)
-                {
-                    width -= Padding;
-                }
             }
 
             foreach (var item in parts)

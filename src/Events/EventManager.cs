@@ -46,11 +46,13 @@ namespace GramMetrics.Events
             _lastTime = gameTime;
             var totalTime = gameTime.TotalGameTime.TotalSeconds;
             // Because the list is sorted, only the head needs to be checked. Every due event fires
-            // in the same frame.
+            // in the same frame. The head is removed before it fires, so a Cancel or Clear made by
+            // the event itself finds the list as it stands.
             while (_events.Count > 0 && _events.First().IsReadyAt(totalTime))
             {
-                _events.First().Trigger();
+                EventRecord due = _events.First();
                 _events.RemoveAt(0);
+                due.Trigger();
             }
         }
 

@@ -124,12 +124,12 @@ namespace GramMetrics.States
         }
 
         /// <summary>
-        /// The voice-over is stopped even when a click cannot skip a non-skippable slide, so
-        /// clicking still silences it.
+        /// The voice-over is stopped only when the slide may be skipped; a click on a
+        /// non-skippable slide leaves it playing.
         /// </summary>
         protected bool StepForward(bool honourSkippable)
         {
-            if (_currentSlide < _slides.Count)
+            if (_currentSlide < _slides.Count && (!honourSkippable || _slides.ElementAt(_currentSlide).IsSkippable))
                 _slides.ElementAt(_currentSlide).VoiceOverSoundInstance.Stop();
             return JumpTo(_currentSlide + 1, honourSkippable);
         }
@@ -143,11 +143,13 @@ namespace GramMetrics.States
             if (_currentSlide < _slides.Count)
             {
                 if (!honourSkippable || _slides.ElementAt(_currentSlide).IsSkippable )
+                {
                     _pendingSlide = index;
 
-                // Resets the timer so the fade-out measures from zero. This also happens for a
-                // refused skip, which restarts the slide's duration.
-                _slides.ElementAt(_currentSlide).SetElapsed(0.0f);
+                    // Resets the timer so the fade-out measures from zero. A refused skip leaves
+                    // the slide's duration running.
+                    _slides.ElementAt(_currentSlide).SetElapsed(0.0f);
+                }
             }
 
             // Reports whether the target exists; the return value does not show whether the jump
@@ -159,6 +161,7 @@ namespace GramMetrics.States
         {
             if (_currentSlide < _slides.Count)
                 _slides.ElementAt(_currentSlide).VoiceOverSoundInstance.Stop();
+            _bckgrnd.Dispose();
         }
 
         private class Slide
@@ -201,9 +204,7 @@ namespace GramMetrics.States
             public bool Update(GameTime gameTime)
             {
                 _image.alpha = 1f;
-                // Only the Milliseconds component is used, so frames of one second or longer lose
-                // their whole seconds.
-                _elapsed += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                _elapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                 // A duration of 0 or less never ends by time, so the slide waits for a click.
                 if ((_duration > 0) && (_elapsed > _duration))
@@ -217,7 +218,7 @@ namespace GramMetrics.States
 
             public bool FadeIn(float fadeDuration, GameTime gameTime)
             {
-                _elapsed += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                _elapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 // The alpha can go past 1 on the last fade-in frame. The fadeDuration argument is
                 // ignored in favour of the slide's own durations.
                 _image.alpha = _elapsed / _fadeInDuration;
@@ -227,7 +228,7 @@ namespace GramMetrics.States
 
             public bool FadeOut(float fadeDuration, GameTime gameTime)
             {
-                _elapsed += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                _elapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 _image.alpha = 1f-(_elapsed / _fadeOutDuration);
 
                 return (_elapsed < _fadeOutDuration);

@@ -86,6 +86,9 @@ namespace GramMetrics.Tests
             public void Hit(string name)
             {
                 Calls.Add(name);
+                // As Entity.Die does from a scheduled call: the event cancels its own invokee.
+                if (name == "quit")
+                    GramGame.Instance.EventManager.Cancel(this);
             }
         }
 
@@ -98,13 +101,16 @@ namespace GramMetrics.Tests
                 var hit = new Event(typeof(Recorder), "Hit");
                 var kept = new Recorder();
                 var cancelled = new Recorder();
+                var quitter = new Recorder();
                 Gram.EventManager.Schedule(new EventRecord(0.3, hit, kept, "late"));
                 Gram.EventManager.Schedule(new EventRecord(0.1, hit, kept, "early"));
                 Gram.EventManager.Schedule(new EventRecord(0.2, hit, cancelled, "never"));
+                Gram.EventManager.Schedule(new EventRecord(0.1, hit, quitter, "quit"));
                 Gram.EventManager.Cancel(cancelled);
 
                 Step(0.15);
                 Assert.Equal(new[] { "early" }, kept.Calls);
+                Assert.Equal(new[] { "quit" }, quitter.Calls);
                 Step(0.2);
                 Assert.Equal(new[] { "early", "late" }, kept.Calls);
                 Assert.Empty(cancelled.Calls);

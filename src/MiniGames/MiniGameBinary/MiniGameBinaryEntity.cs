@@ -600,8 +600,8 @@ namespace GramMetrics.MiniGames.MiniGameBinary
         /// </summary>
         protected void PrintGameStatsToFile()
         {
-            System.IO.StreamWriter file = System.IO.File.AppendText("BinaryMiniGame.txt");
-            System.IO.StreamWriter csvFile = System.IO.File.AppendText("BinaryMiniGame.csv");
+            using System.IO.StreamWriter file = System.IO.File.AppendText("BinaryMiniGame.txt");
+            using System.IO.StreamWriter csvFile = System.IO.File.AppendText("BinaryMiniGame.csv");
 
             file.WriteLine("-------------------------------");
             file.WriteLine("Timestamp : {0} {1}", DateTime.Now.ToLongTimeString(), DateTime.Now.ToLongDateString());
@@ -613,7 +613,7 @@ namespace GramMetrics.MiniGames.MiniGameBinary
 
             // The summary row leaves the first column blank and fills time, date and minutes, with
             // empty columns after; stage rows fill the later columns.
-            csvFile.WriteLine(",{0},{1},{2},,,", DateTime.Now.ToString("H:mm"), DateTime.Now.ToString("d/M/yyyy"), Math.Round(timeInMinutes, 2));
+            csvFile.WriteLine(",{0},{1},{2},,,", DateTime.Now.ToString("H:mm"), DateTime.Now.ToString("d/M/yyyy"), Math.Round(timeInMinutes, 2).ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             for (int i = 0; i < NUM_STAGES; i++)
             {

@@ -246,13 +246,13 @@ namespace GramMetrics.MiniGames.MiniGameGraphColoring
                             // larger gap to the outer wall. It is centred on that side's X and on
                             // the inner room's vertical middle.
                             if (room2.X - room1.X >
-                                (room2.X + (room2.Width)) - (room1.X + room1.Width))
+                                (room1.X + room1.Width) - (room2.X + (room2.Width)))
                             {
                                 location.X = room2.X - width / 2;
                             }
                             else
                             {
-                                location.X = room1.X - width / 2;
+                                location.X = room2.X + room2.Width - width / 2;
                             }
                             location.Y = room2.Y + room2.Height / 2 - height / 2;
                         }
@@ -310,7 +310,7 @@ namespace GramMetrics.MiniGames.MiniGameGraphColoring
                                         minY = Math.Max(room3.Y + room3.Height, room2.Y);
                                     }
                                 }
-                                else if (room2OverlapsThird && room2.X > room3.X)
+                                else if (room2OverlapsThird && room2.X >= room3.X)
                                 {
                                     if (room3.Y > room2.Y)
                                     {

@@ -339,8 +339,8 @@ namespace GramMetrics.MiniGames.MiniGameGraphColoring
         protected void PrintGameStatsToFile()
         {
             // Both files are appended to, so each run adds one block of text and one CSV row.
-            StreamWriter outputFile = System.IO.File.AppendText("GraphColoringMiniGame.txt");
-            StreamWriter outputFileCsv = File.AppendText("GraphColoringMiniGame.csv");
+            using StreamWriter outputFile = System.IO.File.AppendText("GraphColoringMiniGame.txt");
+            using StreamWriter outputFileCsv = File.AppendText("GraphColoringMiniGame.csv");
             string strCsv = "";
 
             outputFile.WriteLine("-------------------------------");
@@ -353,7 +353,7 @@ namespace GramMetrics.MiniGames.MiniGameGraphColoring
             outputFile.WriteLine("Total time played : {0} min {1} sec", Game.GameStats["graphcolor-timeSpentMinutes"], Game.GameStats["graphcolor-timeSpentSeconds"]);
             // Minutes as a decimal, for example 2 min 30 s gives 2.5.
             var convTime = Convert.ToDouble(Game.GameStats["graphcolor-timeSpentMinutes"]) + Convert.ToDouble(Game.GameStats["graphcolor-timeSpentSeconds"]) / 60.0;
-            strCsv += "," +   Math.Round(convTime,2) ;                
+            strCsv += "," +   Math.Round(convTime,2).ToString(System.Globalization.CultureInfo.InvariantCulture) ;                
             outputFile.WriteLine("Number of rooms played : {0}", _floorMaps.Count);      
             outputFile.WriteLine("Number correct first attempt : {0}", Game.GameStats["graphcolor-numCorrect"]);
             outputFile.WriteLine("Number incorrect attempts : {0}", Game.GameStats["graphcolor-numIncorrect"]);

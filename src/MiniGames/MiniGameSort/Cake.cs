@@ -26,8 +26,8 @@ namespace GramMetrics.MiniGames.MiniGameSort
         }
 
         /// <summary>
-        /// The arrival tolerance in pixels. A step of Speed can overshoot a target closer than
-        /// that, so the cake may pass the point and come back.
+        /// The arrival tolerance in pixels. A step never goes past the distance left, so the cake
+        /// stops on its target.
         /// </summary>
         private static float SmallNumber = 0.2f;
 
@@ -65,7 +65,7 @@ namespace GramMetrics.MiniGames.MiniGameSort
                 case CakeState.Uninited:
                     break;
                 case CakeState.Traveling:
-                    this.Position += Heading * Speed;
+                    this.Position += Heading * Math.Min(Speed, DistanceLeft);
 
                     // On arrival the cake hands itself to its destination swapper exactly once,
                     // because the state changes to Eatable at the same moment.

@@ -60,10 +60,11 @@ namespace GramMetrics.MiniGames.MiniGameSort
         internal static CakeSortingNetwork CreateTestNet(CakeShuffle state)
         {
             CakeSortingNetwork net;
-            // Size 2 with a single swapper; that swapper goes only into SwapSet.
+            // Size 2 with a single swapper, which is also the network's one start swapper.
             net = new CakeSortingNetwork(state.Game, state, 2);
             CakeSwapper autobot = new CakeSwapper(state.Game, state);
             net.SwapSet.Add(autobot);
+            net.StartSwaps.Add(autobot);
             return net;
         }
     }
