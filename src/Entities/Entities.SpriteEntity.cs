@@ -17,6 +17,7 @@ namespace GramMetrics.Entities
 
         protected Texture2D _texture;
         protected Rectangle _rect;
+        private bool _ownsTexture;
 
         internal Vector2 Position
         {
@@ -79,6 +80,7 @@ namespace GramMetrics.Entities
             // rectangle.
             _texture = new Texture2D(GramGame.Instance.GraphicsDevice, 1, 1);
             _texture.SetData(new[] { color });
+            _ownsTexture = true;
             _rect = new Rectangle((int)iPosition.X, (int)iPosition.Y, width, height);
             Scale = new Vector2(1, 1);
         }
@@ -116,6 +118,17 @@ namespace GramMetrics.Entities
         public bool Visible { get { return true; } }
 
         public event EventHandler<EventArgs> VisibleChanged { add {  }  remove {  } }
+
+        /// <summary>
+        /// A solid-colour texture was made for this entity alone, so it is released when the entity
+        /// dies; dead entities are no longer drawn.
+        /// </summary>
+        public override void Die()
+        {
+            base.Die();
+            if (_ownsTexture)
+                _texture.Dispose();
+        }
 
         #endregion
 
