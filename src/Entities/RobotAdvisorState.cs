@@ -21,17 +21,17 @@ namespace GramMetrics.Entities
         /// </summary>
         public override void Exit()
         {
-            RobotAdvisor advector = new RobotAdvisor(Game.TopState, _advisor.Advice, _advisor.Mood);
-            advector.Mode = RobotAdvisorMode.PoppingDown;
+            RobotAdvisor advisor = new RobotAdvisor(Game.TopState, _advisor.Advice, _advisor.Mood);
+            advisor.Mode = RobotAdvisorMode.PoppingDown;
             if (_advisor.SpeechBubble != null)
             {
-                advector.SpeechBubble = new Bubble(Game.TopState, _advisor.SpeechBubble.Rectangle, _advisor.SpeechBubble.PointTo, _advisor.SpeechBubble.Text);
-                advector.SpeechBubble.Mode = BubbleMode.FadeOut;
-                advector.SpeechBubble.Rectangle = _advisor.SpeechBubble.Rectangle;
-                Game.TopState.AddEntity(advector.SpeechBubble);
+                advisor.SpeechBubble = new Bubble(Game.TopState, _advisor.SpeechBubble.Rectangle, _advisor.SpeechBubble.PointTo, _advisor.SpeechBubble.Text);
+                advisor.SpeechBubble.Mode = BubbleMode.FadeOut;
+                advisor.SpeechBubble.Rectangle = _advisor.SpeechBubble.Rectangle;
+                Game.TopState.AddEntity(advisor.SpeechBubble);
             }
-            advector.Position = _advisor.Position;
-            Game.TopState.AddEntity(advector);
+            advisor.Position = _advisor.Position;
+            Game.TopState.AddEntity(advisor);
         }
 
         /// <summary>

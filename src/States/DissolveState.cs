@@ -13,12 +13,12 @@ using Rectangle = Microsoft.Xna.Framework.Rectangle;
 namespace GramMetrics.States
 {
     /// <summary>
-    /// Fades from the previous state to NewState over DissovePeriod seconds by drawing NewState to
+    /// Fades from the previous state to NewState over DissolvePeriod seconds by drawing NewState to
     /// an off-screen target and blending it in with rising alpha.
     /// </summary>
     class DissolveState : State
     {
-        const double DissovePeriod = 1.0;
+        const double DissolvePeriod = 1.0;
 
         double _startTime;
 
@@ -49,7 +49,7 @@ namespace GramMetrics.States
             base.Update(gameTime);
 
             // Popping this state runs Exit, which swaps in NewState.
-            if (ElapsedTime > DissovePeriod)
+            if (ElapsedTime > DissolvePeriod)
             {
                 Game.PopState();
             }
@@ -72,7 +72,7 @@ namespace GramMetrics.States
         public override void Draw(SpriteBatch spriteBatch, GameTime gameTime)
         {
             // Progress 0 to 1 over the period, e.g. half a second in gives alpha 127.
-            float time = MathHelper.Clamp((float)(ElapsedTime / DissovePeriod), 0.0f, 1.0f);
+            float time = MathHelper.Clamp((float)(ElapsedTime / DissolvePeriod), 0.0f, 1.0f);
             Byte alphaComponent = (Byte)(time * 255);
             Color pictureAlpha = new Color(255, 255, 255, (int)alphaComponent);
 

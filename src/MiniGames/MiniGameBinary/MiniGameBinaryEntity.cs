@@ -44,7 +44,7 @@ namespace GramMetrics.MiniGames.MiniGameBinary
         /// <summary>
         /// The string separating the prefix from the number in the instructions for stage 2
         /// </summary>
-        private static readonly string _stage2InstructionsPreface = "Click the dots or the numbers to flip the bits until exactly ";
+        private static readonly string _stage2InstructionsPrefix = "Click the dots or the numbers to flip the bits until exactly ";
 
         /// <summary>
         /// The string separating the number from the suffix in the instructions for stage 2
@@ -54,7 +54,7 @@ namespace GramMetrics.MiniGames.MiniGameBinary
         /// <summary>
         /// The string separating the prefix from the number in the instructions for stage 3
         /// </summary>
-        private static readonly string _stage3InstructionsPreface = "Click the numbers to flip the bits until the binary number for ";
+        private static readonly string _stage3InstructionsPrefix = "Click the numbers to flip the bits until the binary number for ";
 
         /// <summary>
         /// The string separating the number from the suffix in the instructions for stage 3
@@ -67,8 +67,8 @@ namespace GramMetrics.MiniGames.MiniGameBinary
         private static readonly string[] _stageInstructionPrefixes = new string[]
                                                                    {
                                                                       _stage1InstructionsPrefix,
-                                                                      _stage2InstructionsPreface,
-                                                                      _stage3InstructionsPreface,
+                                                                      _stage2InstructionsPrefix,
+                                                                      _stage3InstructionsPrefix,
                                                                    };
 
         /// <summary>

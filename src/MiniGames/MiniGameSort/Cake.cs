@@ -18,10 +18,10 @@ namespace GramMetrics.MiniGames.MiniGameSort
         public enum CakeState { Uninited, Traveling, Eatable, Sorted };
         public CakeState Currently = CakeState.Uninited;
 
-        public Cake(CakeShuffle state, int cakiness, int speed)
+        public Cake(CakeShuffle state, int cakeiness, int speed)
             : base(state.Game, state, "Textures\\cake1")
         {
-            this.Cakeiness = cakiness;
+            this.Cakeiness = cakeiness;
             this.Speed = speed;
         }
 
