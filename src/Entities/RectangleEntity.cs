@@ -53,8 +53,7 @@ namespace GramMetrics.Entities
 
         public override void DrawSprites(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            var _innerRect = new Microsoft.Xna.Framework.Rectangle(_rect.X, _rect.Y, _rect.Width, _rect.Height);
-            spriteBatch.Draw(_texture, _innerRect, FillColor);
+            spriteBatch.Draw(_texture, _rect, FillColor);
 
             // The borders are drawn inside the rectangle and overlap at the corners. A border
             // wider than half the size covers the whole fill.

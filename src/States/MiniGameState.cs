@@ -67,8 +67,8 @@ namespace GramMetrics.States
             PreviousState.Draw(spriteBatch, gameTime);
 
             spriteBatch.Begin();
-            Game.DrawSolidRectangle(spriteBatch, Game.Bounds, new Color((int) Destination.R, (int) Destination.G,
-                                                                         (int) Destination.B, (int) a));
+            Game.DrawSolidRectangle(spriteBatch, Game.Bounds, new Color(Destination.R, Destination.G,
+                                                                         Destination.B, a));
             spriteBatch.End();
         }
     }

@@ -24,7 +24,7 @@ namespace GramMetrics.States
             {
                 _bckgrndEntity = new SpriteEntity(Game, this, _bckgrndTex, Vector2.Zero, Game.Width, Game.Height);
                 // The lowest short value, so the background sorts behind every other entity.
-                _bckgrndEntity.DrawOrder = -32768;
+                _bckgrndEntity.DrawOrder = short.MinValue;
                 AddEntity(_bckgrndEntity);
             }
             else

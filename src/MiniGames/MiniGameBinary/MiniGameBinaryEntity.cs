@@ -335,14 +335,14 @@ namespace GramMetrics.MiniGames.MiniGameBinary
         protected void RandomizeStageNumbers()
         {
             // First, create a shuffled list of the 30 numbers from 2 to 31
-            List<int> list = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Range(2, 30), a => Guid.NewGuid()));
+            List<int> list = Enumerable.Range(2, 30).OrderBy(a => Guid.NewGuid()).ToList();
 
             // now take the first numbers for stage 1, then the next ones for each following stage...
-            _stage1Numbers = Enumerable.ToArray(Enumerable.Take(list, NUM_STAGE_1_NUMBERS));
+            _stage1Numbers = list.Take(NUM_STAGE_1_NUMBERS).ToArray();
             // Targets come from one shuffled list of 2 to 31, so no number repeats across stages;
             // 12 of the 30 are used.
-            _stage2Numbers = Enumerable.ToArray(Enumerable.Take(Enumerable.Skip(list, NUM_STAGE_1_NUMBERS), NUM_STAGE_2_NUMBERS));
-            _stage3Numbers = Enumerable.ToArray(Enumerable.Take(Enumerable.Skip(list, NUM_STAGE_1_NUMBERS + NUM_STAGE_2_NUMBERS), NUM_STAGE_3_NUMBERS));
+            _stage2Numbers = list.Skip(NUM_STAGE_1_NUMBERS).Take(NUM_STAGE_2_NUMBERS).ToArray();
+            _stage3Numbers = list.Skip(NUM_STAGE_1_NUMBERS + NUM_STAGE_2_NUMBERS).Take(NUM_STAGE_3_NUMBERS).ToArray();
 
             // ...and finally, put them into the stage collection.
             _stageNumbers = new int[][] { _stage1Numbers, _stage2Numbers, _stage3Numbers };

@@ -310,8 +310,8 @@ namespace GramMetrics.MiniGames.MiniGameGraphColoring
 
             //save the data
             TimeSpan timeTaken = new TimeSpan(0, 0, 0, 0, (int)State.MilliSecondsSinceStateStart);
-            Game.GameStats["graphcolor-timeSpentMinutes"] = (int)timeTaken.Minutes;
-            Game.GameStats["graphcolor-timeSpentSeconds"] = (int)timeTaken.Seconds;
+            Game.GameStats["graphcolor-timeSpentMinutes"] = timeTaken.Minutes;
+            Game.GameStats["graphcolor-timeSpentSeconds"] = timeTaken.Seconds;
             int num = 0;
             int numwrong = 0;
             for (int i = 0; i < _numCorrectFirstAttempt.Length; i++)
