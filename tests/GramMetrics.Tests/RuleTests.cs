@@ -12,7 +12,7 @@ using static GramMetrics.Tests.Play;
 namespace GramMetrics.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on.
+    /// The rules the parts of the game rest on.
     /// </summary>
     public class RuleTests
     {

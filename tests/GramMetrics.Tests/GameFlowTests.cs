@@ -15,9 +15,9 @@ using static GramMetrics.Tests.Play;
 namespace GramMetrics.Tests
 {
     /// <summary>
-    /// One test per job of the game, each through the game's own classes.
+    /// One test per part of the game, each through the game's own classes.
     /// </summary>
-    public class JobTests
+    public class GameFlowTests
     {
         [Fact]
         public void StartShowsTheIntroWithTheSoundsRegistered()
